@@ -1,13 +1,6 @@
 using UnityEngine;
 
 namespace burger {
-	public enum GameScreens {
-		StartMenu,
-		NewBurgerShack,
-		DesignBurgers,
-		Simulation,
-	}
-	
 	public class MenuSystem : MonoBehaviour {
 
 		[SerializeField]

@@ -43,7 +43,7 @@ namespace burger {
 		public void Initialize(int burgerIndexToPurchase, float posX, float posY, Callbacks.VDouble onBurgerPurchase, Callbacks.Void onDestroyed) {
 			this.burgerIndexToPurchase = burgerIndexToPurchase;
 			transform.position = new Vector2(posX, posY);
-			orderingPosition = new Vector2(posX, orderingPosition.y + posX < 0 ? .5f : 0f);
+			orderingPosition = new Vector2(posX, orderingPosition.y + (posX < 0 ? .5f : 0f));
 			myState = State.Entering;
 			this.onBurgerPurchase = onBurgerPurchase;
 			this.onDestroyed = onDestroyed;
