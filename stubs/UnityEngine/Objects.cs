@@ -39,7 +39,7 @@ namespace UnityEngine {
 		private static GameObject copyTree(GameObject source, Transform parent, Dictionary<object, object> map) {
 			var copy = new GameObject(source.name) { layer = source.layer };
 			copy.transform.SetParent(parent, false);
-			copy.transform.position = source.transform.position;
+			copy.transform.localPosition = source.transform.localPosition;
 			copy.transform.localScale = source.transform.localScale;
 			((RectTransform)copy.transform).sizeDelta = ((RectTransform)source.transform).sizeDelta;
 			map[source] = copy;
@@ -193,9 +193,6 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>
-	/// Positions are kept as set; a parent does not move its children.
-	/// </summary>
 	public class Transform {
 
 		internal static readonly List<Transform> roots_s = new List<Transform>();
@@ -206,15 +203,27 @@ namespace UnityEngine {
 
 		public Transform parent { get; private set; }
 
-		public Vector3 position;
+		/// <summary>
+		/// Relative to the parent; only positions add up, scales do not.
+		/// </summary>
+		internal Vector3 localPosition;
+
+		public Vector3 position {
+			get { return parent == null ? localPosition : parent.position + localPosition; }
+			set { localPosition = parent == null ? value : value - parent.position; }
+		}
 
 		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		public void SetParent(Transform parent, bool worldPositionStays = true) {
 			bool wasActive = gameObject.activeInHierarchy;
+			Vector3 world = position;
 			(this.parent?.children ?? roots_s).Remove(this);
 			this.parent = parent;
 			(parent?.children ?? roots_s).Add(this);
+			if (worldPositionStays) {
+				position = world;
+			}
 			if (!wasActive && gameObject.activeInHierarchy) {
 				Engine.Enable(gameObject);
 			}
@@ -226,8 +235,8 @@ namespace UnityEngine {
 		public Vector2 sizeDelta;
 
 		public Vector2 anchoredPosition {
-			get { return position; }
-			set { position = value; }
+			get { return localPosition; }
+			set { localPosition = value; }
 		}
 	}
 
