@@ -224,6 +224,8 @@ namespace burger {
 				int numReviews = 3;
 				((IList<string>)reviews).Shuffle();
 				for (int i = 0; i < numReviews; i++) {
+					// A loss hides the reviews, so they are shown again here.
+					textPlusComponents[3 + i].gameObject.SetActive(true);
 					textPlusComponents[3 + i].text = reviews[i];
 				}
 			} else {
