@@ -71,7 +71,7 @@ namespace UnityEngine {
 
 	public class Sprite : Object {
 
-		public Texture2D texture { get; set; }
+		public Texture2D texture { get; }
 	}
 
 }

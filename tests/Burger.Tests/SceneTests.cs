@@ -105,7 +105,8 @@ namespace Burger.Tests {
 		public void ReachingMaxWaterWins() {
 			var scene = new Scene();
 			run(scene, shackWithBurger_s);
-			// The first five patrons of day 1 buy at any price, so the day ends above one litre.
+			// The first five patrons of day 1 buy at any price unless vegan, so the day ends above one
+			// litre.
 			Save.Instance.MaxWater = 1;
 			try {
 				Assert.Contains("Well done!", run(scene, "click Open for the day", "wait 20"));
