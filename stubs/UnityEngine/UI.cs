@@ -51,7 +51,6 @@ namespace UnityEngine.UI {
 
 		public int fontSize {
 			get { return m_FontSize; }
-			set { m_FontSize = value; }
 		}
 
 		/// <summary>
