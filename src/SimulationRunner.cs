@@ -147,12 +147,15 @@ namespace burger {
 					reviews.Add(string.Format(Random.Bool() ?
 						"The {0} is super cheap. I'd pay twice as much!" : "The price on the {0} is so low. It's a steal!", burger.Name));
 				}
+				// The diet reviews are about the whole menu, so each is added once.
 				if (carnivoreRejectsVegan) {
 					reviews.Add(string.Format("Where's the meat??"));
+					carnivoreRejectsVegan = false;
 				}
 				if (veganRejectsMeat) {
 					reviews.Add(string.Format(Random.Bool() ?
 						"Would've liked more vegetarian options." : "Everything they sold had meat, so I left."));
+					veganRejectsMeat = false;
 				}
 			}
 			// Lowest priority: generic good reviews

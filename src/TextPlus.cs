@@ -199,8 +199,15 @@ namespace burger
 			for (int i = 0; i < insertedImagePool.Count; i++)
 			{
 				// Destroys every pooled image, including ones found among the children rather than
-				// created here.
-				Destroy(insertedImagePool[i].gameObject);
+				// created here. The Editor outside play mode allows only DestroyImmediate.
+				if (Application.isPlaying)
+				{
+					Destroy(insertedImagePool[i].gameObject);
+				}
+				else
+				{
+					DestroyImmediate(insertedImagePool[i].gameObject);
+				}
 			}
 			base.OnDestroy();
 		}

@@ -133,6 +133,10 @@ namespace UnityEngine {
 			toDestroy_s.Add(obj);
 		}
 
+		internal static void DestroyImmediate(Object obj) {
+			destroyNow(obj);
+		}
+
 		private static void destroyNow(Object obj) {
 			if (obj.destroyed) {
 				return;

@@ -72,6 +72,10 @@ namespace UnityEngine {
 			Engine.Destroy(obj);
 		}
 
+		public static void DestroyImmediate(Object obj) {
+			Engine.DestroyImmediate(obj);
+		}
+
 		public static T FindObjectOfType<T>() where T : Object {
 			return Transform.roots_s.Select(root => root.gameObject.GetComponentInChildren<T>()).FirstOrDefault(found => found != null);
 		}

@@ -153,6 +153,13 @@ namespace UnityEngine {
 			}
 			set { persistentDataPath_s = value; }
 		}
+
+		/// <summary>
+		/// The stand-in has no editor, so it is always playing.
+		/// </summary>
+		public static bool isPlaying {
+			get { return true; }
+		}
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
