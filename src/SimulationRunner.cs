@@ -64,18 +64,18 @@ namespace burger {
 				patronGO.transform.SetParent(transform, false);
 				SimulationPatron patron = patronGO.GetComponent<SimulationPatron>();
 				// Works on a copy so removals leave the saved list intact.
-				List<BurgerData> burgerOptions = new List<BurgerData>(Save.Instance.Burgers.ToArray());
+				List<BurgerData> burgerOptions = new List<BurgerData>(Save.Instance.Burgers);
 				for (int i = burgerOptions.Count - 1; i >= 0; i--) {
 					if (burgerOptions[i] == null || burgerOptions[i].Ingredients.Count == 0 || burgerOptions[i].Price == 0) {
 						burgerOptions.RemoveAt(i);
 					}
 				}
 				// Shuffle the burgers they'll want to eat
-				((IList<BurgerData>)burgerOptions).Shuffle();
+				burgerOptions.Shuffle();
 				double maxDesiredPrice = 0;
 				// Random.Range with ints excludes the max, so these give 4% and 31% of patrons.
-				bool isVegan = (Random.Range(0, 100) < 4);
-				bool isThisPersonVeganAmongVegetarians = (Random.Range(0, 100) < 31);
+				bool isVegan = Random.Range(0, 100) < 4;
+				bool isThisPersonVeganAmongVegetarians = Random.Range(0, 100) < 31;
 
 				while (burgerOptions.Count > 0) {
 					if (isVegan && !burgerOptions[0].IsVegetarian() || isThisPersonVeganAmongVegetarians && burgerOptions[0].IsVegetarian()) {
@@ -149,12 +149,12 @@ namespace burger {
 				}
 				// The diet reviews are about the whole menu, so each is added once.
 				if (carnivoreRejectsVegan) {
-					reviews.Add(string.Format("Where's the meat??"));
+					reviews.Add("Where's the meat??");
 					carnivoreRejectsVegan = false;
 				}
 				if (veganRejectsMeat) {
-					reviews.Add(string.Format(Random.Bool() ?
-						"Would've liked more vegetarian options." : "Everything they sold had meat, so I left."));
+					reviews.Add(Random.Bool() ?
+						"Would've liked more vegetarian options." : "Everything they sold had meat, so I left.");
 					veganRejectsMeat = false;
 				}
 			}
@@ -217,7 +217,7 @@ namespace burger {
 				// Depends on the order of TextPlus children: 1 is the main text, 0 and 2 are extra
 				// lines, and 3 to 5 are reviews.
 				TextPlus[] textPlusComponents = resultsMenu.GetComponentsInChildren<TextPlus>();
-				textPlusComponents[1].text = string.Format("You have saved up enough water to fill 0.00001% of a small reservoir.\nWell done!");
+				textPlusComponents[1].text = "You have saved up enough water to fill 0.00001% of a small reservoir.\nWell done!";
 				Save.Instance.GameState = GameState.Won;
 			} else if (Save.Instance.CurrentWater > 0) {
 				TextPlus[] textPlusComponents = resultsMenu.GetComponentsInChildren<TextPlus>(true);
@@ -225,7 +225,7 @@ namespace burger {
 				textPlusComponents[0].gameObject.SetActive(true);
 				textPlusComponents[2].gameObject.SetActive(true);
 				int numReviews = 3;
-				((IList<string>)reviews).Shuffle();
+				reviews.Shuffle();
 				for (int i = 0; i < numReviews; i++) {
 					// A loss hides the reviews, so they are shown again here.
 					textPlusComponents[3 + i].gameObject.SetActive(true);
@@ -269,7 +269,7 @@ namespace burger {
 		public void OnFastForwardChange(bool isFastForwarding) {
 			// Speed is patrons / 3, clamped to 15–60. 30 patrons give 15, 120 give 40, and 300
 			// give 60.
-			Time.timeScale = isFastForwarding ? (Mathf.Clamp(patrons.Count / 3f, 15, 60)) : 1;
+			Time.timeScale = isFastForwarding ? Mathf.Clamp(patrons.Count / 3f, 15, 60) : 1;
 			// Scaling the fixed step keeps the fixed-update count per real second unchanged.
 			Time.fixedDeltaTime = Time.timeScale * .02f;
 		}
