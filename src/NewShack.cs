@@ -12,8 +12,7 @@ namespace burger {
 		/// switch.
 		/// </summary>
 		public override void OnDismiss() {
-			string name = inputField.text;
-			Save.Instance.SetRestaurantName(name);
+			Save.Instance.SetRestaurantName(inputField.text);
 			base.OnDismiss();
 		}
 

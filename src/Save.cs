@@ -85,10 +85,10 @@ namespace burger {
 			}
 			// Writes to a uniquely named file first, then copies it over save.yaml. A failed write
 			// therefore never leaves save.yaml half written.
-			string guid = Path.Combine(Application.persistentDataPath, "save_" + Guid.NewGuid() + ".yaml");
-			YamlHandler.SaveYaml(this, guid);
-			File.Copy(guid, saveOutput_s, true);
-			File.Delete(guid);
+			string tempPath = Path.Combine(Application.persistentDataPath, "save_" + Guid.NewGuid() + ".yaml");
+			YamlHandler.SaveYaml(this, tempPath);
+			File.Copy(tempPath, saveOutput_s, true);
+			File.Delete(tempPath);
 		}
 
 	}

@@ -54,14 +54,14 @@ namespace burger {
 				return;
 			}
 			
-			Vector3 descent = myState == State.Leaving ? leavingPosition : (myState == State.Ordering || myState == State.Entering ? orderingPosition : Vector2.zero);
+			Vector3 target = myState == State.Leaving ? leavingPosition : (myState == State.Ordering || myState == State.Entering ? orderingPosition : Vector2.zero);
 			// Capping the step at the remaining distance lands exactly on the target, so the
 			// equality check below can succeed.
-			float walkDist = Mathf.Min(walkSpeed_c * Time.deltaTime, (descent - transform.position).magnitude);
-			Vector2 vel = transform.position + (descent - transform.position).normalized * walkDist;
-			transform.position = vel;
+			float walkDist = Mathf.Min(walkSpeed_c * Time.deltaTime, (target - transform.position).magnitude);
+			Vector2 nextPosition = transform.position + (target - transform.position).normalized * walkDist;
+			transform.position = nextPosition;
 
-			if (transform.position == descent) {
+			if (transform.position == target) {
 				if (myState == State.Entering) {
 					myState = State.Ordering;
 					StartCoroutine(WaitWhileOrdering());

@@ -75,10 +75,10 @@ namespace burger {
 				double maxDesiredPrice = 0;
 				// Random.Range with ints excludes the max, so these give 4% and 31% of patrons.
 				bool isVegan = Random.Range(0, 100) < 4;
-				bool isThisPersonVeganAmongVegetarians = Random.Range(0, 100) < 31;
+				bool isCarnivore = Random.Range(0, 100) < 31;
 
 				while (burgerOptions.Count > 0) {
-					if (isVegan && !burgerOptions[0].IsVegetarian() || isThisPersonVeganAmongVegetarians && burgerOptions[0].IsVegetarian()) {
+					if (isVegan && !burgerOptions[0].IsVegetarian() || isCarnivore && burgerOptions[0].IsVegetarian()) {
 						burgerOptions.RemoveAt(0);
 						continue;
 					}
