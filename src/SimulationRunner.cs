@@ -55,7 +55,7 @@ namespace burger {
 			// burger, and the day ends when the budget is gone or at 1000 patrons.
 			double waterLeftToSpend = Save.Instance.CurrentWater;
 			// Max throws on an empty burger list, so Burgers must hold at least one entry.
-			double maxPrice = Save.Instance.Burgers.Max(b => b.GetActualWaterCost());
+			double maxWaterCost = Save.Instance.Burgers.Max(b => b.GetActualWaterCost());
 			// These stay true only if no patron ever considered a vegetarian or a meat burger.
 			bool veganRejectsMeat = true;
 			bool carnivoreRejectsVegan = true;
@@ -113,7 +113,7 @@ namespace burger {
 				}
 
 				// A patron who buys nothing still uses the cost of the most expensive burger.
-				waterLeftToSpend -= burgerOptions.Count > 0 ? burgerOptions[0].GetActualWaterCost() : maxPrice;
+				waterLeftToSpend -= burgerOptions.Count > 0 ? burgerOptions[0].GetActualWaterCost() : maxWaterCost;
 				// Looks up the index by name, so a repeated name resolves to its first slot.
 				// Patrons alternate x between -2 and 2 and queue 7 units apart; patron 3 starts at
 				// (2, -23).
@@ -160,14 +160,14 @@ namespace burger {
 			}
 			// Lowest priority: generic good reviews
 			while (reviews.Count < 3) {
-				int adj = Random.Range(0, 5);
+				int choice = Random.Range(0, 5);
 				reviews.Add(
-					adj == 0 ? "Loved the burgers! Keep it up!" :
-					adj == 1 ? 
+					choice == 0 ? "Loved the burgers! Keep it up!" :
+					choice == 1 ? 
 					"Everything seemed to be a good value." :
-					adj == 2 ?
+					choice == 2 ?
 					"Quick service, great food." :
-					adj == 3 ?
+					choice == 3 ?
 					"Well worth the trip!" :
 					(Save.Instance.Burgers.Count > 1 ? "All the burgers looked good...I almost couldn't decide!" : "I'm coming back tomorrow!"));
 			}
